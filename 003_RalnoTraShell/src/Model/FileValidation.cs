@@ -1,0 +1,9 @@
+namespace RalnoTra.Shell.Model
+{
+   public class FileValidation
+    {
+        public int MaxFileSize { get; set; }
+
+        public bool OnlyImage { get; set; }
+    }
+}

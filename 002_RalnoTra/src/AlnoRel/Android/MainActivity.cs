@@ -25,6 +25,7 @@ using RalnoTra.Shell.Model;
 using Plugin.CurrentActivity;
 using Plugin.NFC;
 using Xamarin.Essentials;
+using Resource = RalnoTra.Android.Resource;
 
 namespace AlnoRel.Android
 {
@@ -33,7 +34,7 @@ namespace AlnoRel.Android
     /// The listed configuration changes do not recreate it, so the web view and server survive
     /// rotation, locale and keyboard changes.
     /// </summary>
-    [Activity(Label = "Valvatro Worker",  Exported = true, LaunchMode = LaunchMode.SingleInstance,
+    [Activity(Label = "Valvatro Worker", MainLauncher = true, Exported = true, LaunchMode = LaunchMode.SingleInstance,
     ConfigurationChanges = ConfigChanges.Orientation | ConfigChanges.ScreenSize | ConfigChanges.Locale | ConfigChanges.Keyboard | ConfigChanges.KeyboardHidden)]
     [IntentFilter(new[] {
         Intent.ActionView
@@ -43,7 +44,7 @@ namespace AlnoRel.Android
     }, 
         AutoVerify = true,
         DataScheme = "https",
-        DataHost = "app-links.example"
+        DataHost = EnvironmentVariables.DeepLinkDomain
     )]
     public class MainActivity : BaseActivity
     {
@@ -69,6 +70,7 @@ namespace AlnoRel.Android
             BaseApp.GetInstance().SetCurrentActivity(this);
 
             SetContentView(Resource.Layout.activity_main);
+            ShellHelper.CacheFolder = CacheDir.AbsolutePath;
 
             // The region part of the culture name is used, e.g. "nb-NO" gives "no", and "en-US"
             // gives "us", which then falls back to "en".

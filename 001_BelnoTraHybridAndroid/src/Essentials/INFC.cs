@@ -1,0 +1,13 @@
+namespace BelnoTra.Hybrid.Essentials
+{
+	public interface INFC
+	{
+		bool IsSupported { get; }
+
+		bool IsEnabled { get; }
+
+		void StartListening();
+
+		void StopListening();
+	}
+}

@@ -242,7 +242,8 @@ namespace Android.Net
 
 		public string Scheme => uri.Scheme;
 
-		public string Host => uri.Host;
+		// Android answers null for a URI with no host, e.g. tel:123.
+		public string Host => uri.Host == "" ? null : uri.Host;
 
 		public string Path => uri.LocalPath;
 

@@ -74,10 +74,11 @@ namespace Plugin.NFC
 
 		public void StopListening() => SetListening(false);
 
-		/// <summary>The intent of a tag read: its identifier (null for none) and one record's URI (null for none).</summary>
+		/// <summary>The intent of a tag read: its identifier (null for none) and one record's URI (null for none), which
+		/// Android also gives as the intent's data.</summary>
 		internal static Intent TagIntent(byte[] identifier, string uri)
 		{
-			return new Intent(ActionTagDiscovered).PutExtra(ExtraId, identifier).PutExtra(ExtraUri, uri);
+			return new Intent(ActionTagDiscovered, uri == null ? null : Android.Net.Uri.Parse(uri)).PutExtra(ExtraId, identifier).PutExtra(ExtraUri, uri);
 		}
 
 		internal void Read(Intent intent)

@@ -8,6 +8,8 @@ using BelnoTra.Hybrid.Essentials;
 using BelnoTra.Hybrid.HybridBridge;
 using Ninject;
 using RalnoTra.Shell;
+using RalnoTra.Shell.JavascriptService;
+using RalnoTra.Shell.Model;
 using Xunit;
 
 namespace RalnoTra.Tests
@@ -34,6 +36,7 @@ namespace RalnoTra.Tests
 		[Theory]
 		[InlineData("nb-NO", "Prøv igjen")]
 		[InlineData("es-ES", "Intente de nuevo")]
+		[InlineData("sv-SE", "Försök igjen")]
 		[InlineData("fr-FR", "Try again")]
 		public void DeviceLocalePicksTheOfflinePageLanguageElseEnglish(string locale, string tryAgain)
 		{
@@ -50,6 +53,8 @@ namespace RalnoTra.Tests
 			app.Host.Command("link https://api.example/open?fromPath=/jobs/8");
 
 			Assert.Contains("[webview] load https://portal.example/jobs/8", app.Output);
+			app.Host.Command("link https://api.example/open?fromPath=jobs/9");
+			Assert.Contains("[webview] load https://portal.example/jobs/9", app.Output);
 		}
 
 		[Fact]
@@ -104,6 +109,11 @@ namespace RalnoTra.Tests
 			Assert.Equal(Path.Combine(app.DataFolder, "cache"), (string)info["CacheFolder"]);
 			Assert.True(Guid.TryParse((string)app.Call("GenerateUUID")["Data"], out var uuid));
 			Assert.NotEqual(uuid.ToString(), (string)app.Call("GenerateUUID")["Data"]);
+			BaseJavascriptService.NewAuthenResponse = new AuthenResponseModel { AccessToken = "access-2", RefreshToken = "refresh-2" };
+			BaseJavascriptService.HasNewAccessToken = true;
+			var withTokens = app.Call("GenerateUUID");
+			Assert.Equal("access-2", (string)withTokens["NewAccessToken"]);
+			Assert.Equal("refresh-2", (string)withTokens["NewRefreshToken"]);
 		}
 
 		[Fact]
@@ -184,7 +194,8 @@ namespace RalnoTra.Tests
 			app.Call("CopyFileOrFolder", $"[\"{root}/src\",\"{root}/copy\"]");
 			app.Call("CopyFileOrFolder", $"[\"{root}/src/sub/a.txt\",\"{root}/one/b.txt\"]");
 			app.Call("CompressFromFolder", $"[\"{root}/src\",\"{root}/src.zip\",\"top\"]");
-			app.Call("DecompressToFolders", $"[\"{root}/src.zip\",\"{root}/unzipped\"]");
+			app.Call("CompressFromFolder", $"[\"{root}/src\",\"{root}/src.zip\",\"top\"]");
+			Assert.True((bool)app.Call("DecompressToFolders", $"[\"{root}/src.zip\",\"{root}/unzipped\"]")["IsSuccess"]);
 			Assert.Equal("A", File.ReadAllText($"{root}/copy/sub/a.txt"));
 			Assert.Equal("A", File.ReadAllText($"{root}/one/b.txt"));
 			Assert.Equal("A", File.ReadAllText($"{root}/unzipped/top/sub/a.txt"));

@@ -33,14 +33,15 @@ namespace RalnoTra.Tests
 			using var app = new RunningApp();
 
 			app.Call("ScanNFC");
-			app.Host.Command("nfc 04A13F https://tags.example/7");
-			app.WaitFor("onNdefMessageReceived('https://tags.example/7')");
+			app.Host.Command("nfc 04A13F tel:+4712345678");
+			app.WaitFor("onNdefMessageReceived('tel:+4712345678')");
 			app.Call("ScanNFC");
 			CrossNFC.Current.Deliver(new TagInfo { Identifier = new byte[0], SerialNumber = "SN-1", Records = new NFCNdefRecord[0] });
 			app.WaitFor("onNdefMessageReceived('SN-1')");
 			app.Call("ScanNFC");
 			app.Host.Command("nfc -");
 			app.WaitFor("onNdefMessageReceived('#invalidTag')");
+			Assert.DoesNotContain("E/AndroidRuntime", app.Output);
 		}
 
 		[Fact]

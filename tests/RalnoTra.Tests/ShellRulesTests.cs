@@ -18,6 +18,7 @@ namespace RalnoTra.Tests
 
 			Assert.Contains("window.nfcScanComponentReference.onNdefMessageReceived();", communicationObject.GenerateScript());
 			Assert.Contains("window.nfcScanComponentReference.onNdefMessageReceived('A1','2');", communicationObject.GenerateScript("A1", 2));
+			Assert.Contains("onNdefMessageReceived('C:\\\\jobs\\\\O\\u0027Brien.pdf');", communicationObject.GenerateScript(@"C:\jobs\O'Brien.pdf"));
 			Assert.Equal("console.log('Invalid communication object')", new CommunicationObject { ShellName = "x" }.GenerateScript());
 		}
 

@@ -2,6 +2,7 @@ using Ninject;
 using BelnoTra.Hybrid;
 using BelnoTra.Hybrid.Essentials;
 using RalnoTra.Shell;
+using RalnoTra.Shell.Model;
 using System;
 using System.Threading.Tasks;
 
@@ -10,6 +11,8 @@ namespace RalnoTra.Shell.JavascriptService
     public class BaseJavascriptService
     {
         public static bool HasNewAccessToken;
+        // The tokens that the shell's refresh got, given to the script side with HasNewAccessToken.
+        public static AuthenResponseModel NewAuthenResponse;
 
         protected static JavascriptServiceResult<T> PerformAction<T>(Func<JavascriptServiceResult<T>> func)
         {
@@ -43,7 +46,9 @@ namespace RalnoTra.Shell.JavascriptService
                 return new JavascriptServiceResult<T>
                 {
                     IsSuccess = true,
-                    Data = data
+                    Data = data,
+                    NewAccessToken = NewAuthenResponse.AccessToken,
+                    NewRefreshToken = NewAuthenResponse.RefreshToken
                 };
             }
 
@@ -61,7 +66,9 @@ namespace RalnoTra.Shell.JavascriptService
                 return new JavascriptServiceResult<T>
                 {
                     IsSuccess = false,
-                    ErrorMessage = ShellHelper.ExtractErrorMessage(ex)
+                    ErrorMessage = ShellHelper.ExtractErrorMessage(ex),
+                    NewAccessToken = NewAuthenResponse.AccessToken,
+                    NewRefreshToken = NewAuthenResponse.RefreshToken
                 };
             }
 

@@ -41,7 +41,7 @@ namespace RalnoTra.Shell.JavascriptService
 					settingValue = settingValue.Replace(localFolder, "")
 						.TrimStart('/').TrimStart('\\');
 					Constants.LOCAL_DATA_PATH = Path.Combine(localFolder, settingValue);
-					if (!Directory.Exists(settingValue))
+					if (!Directory.Exists(Constants.LOCAL_DATA_PATH))
 					{
 						Directory.CreateDirectory(Constants.LOCAL_DATA_PATH);
 					}
@@ -408,7 +408,10 @@ namespace RalnoTra.Shell.JavascriptService
 							var fileName = Path.GetFileName(file);
 							var folderName = Path.GetDirectoryName(file).Replace(sourceFolderPath, "")
 								.Trim('/').Trim('\\');
-							using (Stream stream = archive.CreateEntry(Path.Combine(rootEntryName, folderName, fileName).Replace("\\", "/")).Open())
+							var entryName = Path.Combine(rootEntryName, folderName, fileName).Replace("\\", "/");
+							// An archive that is already there keeps its other entries; an entry of the same name is replaced.
+							archive.GetEntry(entryName)?.Delete();
+							using (Stream stream = archive.CreateEntry(entryName).Open())
 							{
 								using (MemoryStream ms = new MemoryStream(File.ReadAllBytes(file)))
 								{

@@ -1,5 +1,8 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Security.Cryptography.X509Certificates;
+using System.Web;
 
 namespace RalnoTra.Shell.Model
 {
@@ -37,7 +40,8 @@ namespace RalnoTra.Shell.Model
                         parametersDef += ",'{" + (i + 2) + "}'";
                     }
                     var parametersArray = new List<object>() { ShellName, FunctionName };
-                    parametersArray.AddRange(parameters);
+                    // Each parameter is escaped for the quoted script literal, e.g. a backslash or a quote.
+                    parametersArray.AddRange(parameters.Select(parameter => HttpUtility.JavaScriptStringEncode(Convert.ToString(parameter))));
                     return string.Format(@"
                             if(window.{0} && window.{0}.zone && typeof(window.{0}.{1}) !== 'undefined'){{
                                 window.{0}.zone.run(() => 

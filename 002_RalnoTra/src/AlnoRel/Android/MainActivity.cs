@@ -72,9 +72,12 @@ namespace AlnoRel.Android
             SetContentView(Resource.Layout.activity_main);
             ShellHelper.CacheFolder = CacheDir.AbsolutePath;
 
-            // The region part of the culture name is used, e.g. "nb-NO" gives "no", and "en-US"
-            // gives "us", which then falls back to "en".
-            ShellHelper.DefaultDeviceLocale = new RegionInfo(CultureInfo.CurrentCulture.Name.ToLower()).TwoLetterISORegionName.ToLower();
+            // The language part of the culture name is used, e.g. "sv-SE" gives "sv"; Norwegian
+            // ("nb", "nn") gives "no", and any other language falls back to "en".
+            ShellHelper.DefaultDeviceLocale = CultureInfo.CurrentCulture.TwoLetterISOLanguageName.ToLower();
+            if(ShellHelper.DefaultDeviceLocale == "nb" || ShellHelper.DefaultDeviceLocale == "nn"){
+                ShellHelper.DefaultDeviceLocale = "no";
+            }
 
             var supportedLanguages = new List<string>()
             {
@@ -99,7 +102,7 @@ namespace AlnoRel.Android
             {
                 RunWebServer();
             }
-            webHybridServer.StartServer();
+            webHybridServer?.StartServer();
         }
 
         protected override void OnResume()
@@ -222,20 +225,20 @@ namespace AlnoRel.Android
             }
         }
 
-        // Returns the web page URL with fromPath appended verbatim, with no separator added. It
-        // returns null when there is no data, the host is not part of the service URL, or fromPath
-        // is missing.
+        // Returns the web page URL with fromPath appended as its path, with a "/" put before a
+        // fromPath that has none, so the page stays on the web page's host. It returns null when
+        // there is no data, the host is missing or not part of the service URL, or fromPath is missing.
         private string GetRedirectUrl(Intent intent)
         {
             var data = intent.Data;
             if(data != null)
             {
                 // This is a substring test of the host against the service URL string.
-                if(ShellHelper.GetServiceUrl().Contains(data.Host))
+                if(data.Host != null && ShellHelper.GetServiceUrl().Contains(data.Host))
                 {
                     var fromPath = data.GetQueryParameter("fromPath");
                     if(fromPath != null) {
-                        var redirectui = $"{ShellHelper.GetWebPageUrl()}{fromPath}";
+                        var redirectui = $"{ShellHelper.GetWebPageUrl()}{(fromPath.StartsWith("/") ? "" : "/")}{fromPath}";
                         return redirectui;
                     }
                 }
@@ -251,9 +254,12 @@ namespace AlnoRel.Android
             CrossNFC.Current.OnTagDiscovered -= Current_OnTagDiscovered;
             CrossNFC.Current.OnTagListeningStatusChanged -= Current_OnTagListeningStatusChanged;
             CrossNFC.Current.OnNfcStatusChanged -= Current_OnNfcStatusChanged;
-            webHybridServer.JavascriptPushed -= WebHybridServer_JavascriptPushed;
+            if (webHybridServer != null)
+            {
+                webHybridServer.JavascriptPushed -= WebHybridServer_JavascriptPushed;
 
-            webHybridServer.StopServer();
+                webHybridServer.StopServer();
+            }
             // Cleared so that a later OnStart on this instance builds a new server.
             webHybridServer = null;
         }

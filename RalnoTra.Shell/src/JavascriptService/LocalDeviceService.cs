@@ -438,13 +438,13 @@ namespace RalnoTra.Shell.JavascriptService
 		{
 			return PerformAction(() =>
 			{
-				var isFolder = File.Exists(path);
-				var isFile = Directory.Exists(path);
-				if (isFolder && File.Exists(path))
+				var isFile = File.Exists(path);
+				var isFolder = Directory.Exists(path);
+				if (isFile && File.Exists(path))
 				{
 					File.Delete(path);
 				}
-				else if (isFile && Directory.Exists(path))
+				else if (isFolder && Directory.Exists(path))
 				{
 					ShellHelper.DeleteFolder(path);
 				}
@@ -476,14 +476,14 @@ namespace RalnoTra.Shell.JavascriptService
 		{
 			return PerformAction(() =>
 			{
-				var isFolder = File.Exists(fileOrFolderPath);
-				var isFile = Directory.Exists(fileOrFolderPath);
-				if (isFolder)
+				var isFile = File.Exists(fileOrFolderPath);
+				var isFolder = Directory.Exists(fileOrFolderPath);
+				if (isFile)
 				{
 					Directory.CreateDirectory(Path.GetDirectoryName(newFileOrFolderPath));
 					File.Copy(fileOrFolderPath, newFileOrFolderPath, true);
 				}
-				else if (isFile)
+				else if (isFolder)
 				{
 					ShellHelper.CopyFolder(fileOrFolderPath, newFileOrFolderPath, true);
 				}

@@ -362,8 +362,6 @@ namespace RalnoTra.Shell.JavascriptService
 							}
 						}
 					}
-					var fileName = Guid.NewGuid().ToString() + fileExtension;
-
 					string base64 = "";
 					using (MemoryStream ms = new MemoryStream())
 					{

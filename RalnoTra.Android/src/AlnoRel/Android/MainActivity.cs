@@ -203,8 +203,7 @@ namespace AlnoRel.Android
                     var scriptComObject = new CommunicationObject();
                     scriptComObject.ShellName = "nfcScanComponentReference";
                     scriptComObject.FunctionName = "onNdefMessageReceived";
-                    var objectParses = new object[]{scannedCode};
-                    webHybridServer.ExecuteJavascript(scriptComObject.GenerateScript(objectParses));
+                    webHybridServer.ExecuteJavascript(scriptComObject.GenerateScript(scannedCode));
 
                     ImplementationKernel.Kernel.Get<BelnoTra.Hybrid.Essentials.INFC>().StopListening();
                 });
@@ -238,8 +237,7 @@ namespace AlnoRel.Android
                 {
                     var fromPath = data.GetQueryParameter("fromPath");
                     if(fromPath != null) {
-                        var redirectui = $"{ShellHelper.GetWebPageUrl()}{(fromPath.StartsWith("/") ? "" : "/")}{fromPath}";
-                        return redirectui;
+                        return $"{ShellHelper.GetWebPageUrl()}{(fromPath.StartsWith("/") ? "" : "/")}{fromPath}";
                     }
                 }
             }
